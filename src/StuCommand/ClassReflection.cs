@@ -230,13 +230,13 @@ namespace CommDef
 			object[] objPara = new object[arParaValue.Count];
 			for(int i=0;i<arParaValue.Count;i++)
 			{
-				if( tpTypeArray[0].UnderlyingSystemType == typeof(int))
+				if( tpTypeArray[i].UnderlyingSystemType == typeof(int))
 				{
 					objPara[i] = int.Parse(arParaValue[i].ToString());
 				}
 				else
 				{
-					objPara[i] = arParaValue[i].ToString();
+					objPara[i] = arParaValue[i].ToString().Trim('"');
 				}
 			}
 			return (pi).GetValue( objUnknown , objPara );

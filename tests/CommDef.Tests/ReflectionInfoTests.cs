@@ -33,6 +33,24 @@ namespace CommDef.Tests
 		{
 			get { return (TestButton)arButtons[nIndex]; }
 		}
+		public TestButton this[string szName]
+		{
+			get
+			{
+				foreach(TestButton button in arButtons)
+				{
+					if(button.szName == szName)
+					{
+						return button;
+					}
+				}
+				return null;
+			}
+		}
+		public TestButton this[int nIndex, string szName]
+		{
+			get { return this[nIndex].szName == szName ? this[nIndex] : null; }
+		}
 	}
 	public class TestPanel
 	{
@@ -76,11 +94,19 @@ namespace CommDef.Tests
 		}
 
 		[Fact]
-		public void ResolvesThroughIntIndexer()
+		public void ResolvesThroughIndexers()
 		{
 			ReflectionInfo ri = Resolve("form.panel.Buttons[1].Text");
 			Assert.Equal(2, ri.ActionType);
 			Assert.Equal("b1", ((TestButton)ri.objAction).szName);
+
+			ReflectionInfo riString = Resolve("form.panel.Buttons[\"b0\"].Text");
+			Assert.Equal(2, riString.ActionType);
+			Assert.Equal("b0", ((TestButton)riString.objAction).szName);
+
+			ReflectionInfo riMixed = Resolve("form.panel.Buttons[1,\"b1\"].Text");
+			Assert.Equal(2, riMixed.ActionType);
+			Assert.Equal("b1", ((TestButton)riMixed.objAction).szName);
 		}
 
 		[Theory]
