@@ -93,20 +93,15 @@ namespace CommDef.Tests
 			Assert.Equal("Click", ((MethodInfo)riMethod.ActionInfo).Name);
 		}
 
-		[Fact]
-		public void ResolvesThroughIndexers()
+		[Theory]
+		[InlineData("form.panel.Buttons[1].Text", "b1")]
+		[InlineData("form.panel.Buttons[\"b0\"].Text", "b0")]
+		[InlineData("form.panel.Buttons[1,\"b1\"].Text", "b1")]
+		public void ResolvesThroughIndexers(string szExpression, string szButtonName)
 		{
-			ReflectionInfo ri = Resolve("form.panel.Buttons[1].Text");
+			ReflectionInfo ri = Resolve(szExpression);
 			Assert.Equal(2, ri.ActionType);
-			Assert.Equal("b1", ((TestButton)ri.objAction).szName);
-
-			ReflectionInfo riString = Resolve("form.panel.Buttons[\"b0\"].Text");
-			Assert.Equal(2, riString.ActionType);
-			Assert.Equal("b0", ((TestButton)riString.objAction).szName);
-
-			ReflectionInfo riMixed = Resolve("form.panel.Buttons[1,\"b1\"].Text");
-			Assert.Equal(2, riMixed.ActionType);
-			Assert.Equal("b1", ((TestButton)riMixed.objAction).szName);
+			Assert.Equal(szButtonName, ((TestButton)ri.objAction).szName);
 		}
 
 		[Theory]
