@@ -63,7 +63,7 @@ namespace CommDef
 				int nFirst   = szExpression.IndexOf("."); 
 				if( nFirst > -1 )
 				{
-					return szExpression.Substring(nFirst+1,nBack - nFirst);
+					return szExpression.Substring(nFirst+1,Math.Max(nBack - nFirst - 1,0));
 				}
 			}
 			return szExpression.Substring(0,nBack);

@@ -124,6 +124,8 @@ namespace CommDef.Tests
 			Assert.Equal("form", ReflectionInfo.Get1stObjectName(szExpression));
 			Assert.Equal("Text", ReflectionInfo.GetActionName(szExpression));
 			Assert.Equal("form.panel1.button1", ReflectionInfo.GetObjectsName(szExpression, false));
+			Assert.Equal("panel1.button1", ReflectionInfo.GetObjectsName(szExpression, true));
+			Assert.Equal("", ReflectionInfo.GetObjectsName("form.Text", true));
 			Assert.Equal(new object[] { "form", "panel1", "button1", "Text" }, ReflectionInfo.GetSplitPointStringArray(szExpression).ToArray());
 			Assert.Equal("", ReflectionInfo.Get1stObjectName("form"));
 			Assert.Equal("", ReflectionInfo.GetActionName("form"));
