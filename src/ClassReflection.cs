@@ -57,7 +57,6 @@ namespace CommDef
 			{
 				return "";
 			}
-			string szObjName = szExpression.Substring(0,nBack);
 			if(bRemoveTop)
 			{
 				int nFirst   = szExpression.IndexOf("."); 
@@ -354,17 +353,17 @@ namespace CommDef
 					if( ims[0].MemberType.ToString() == "Field")
 					{
 						ri.ActionType = 1;
-						ri.ActionInfo = (FieldInfo)(ims[0]);
+						ri.ActionInfo = ims[0];
 					}
 					else if( ims[0].MemberType.ToString() == "Property")
 					{
 						ri.ActionType = 2;
-						ri.ActionInfo = (PropertyInfo)(ims[0]);
+						ri.ActionInfo = ims[0];
 					}
 					else if(ims[0].MemberType.ToString() == "Method")
 					{
 						ri.ActionType = 0; 
-						ri.ActionInfo = (MethodInfo)(ims[0]);
+						ri.ActionInfo = ims[0];
 					}
 					ri.objAction = objCurrentObj ;
 					ri.tpControl =  tpCurrentObj ;

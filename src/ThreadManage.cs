@@ -52,11 +52,6 @@ namespace CommDef
 		{
 			if(htThreadInfo.ContainsKey(ThreadID))
 			{
-				ThreadInfo ti = htThreadInfo[ThreadID] as ThreadInfo;
-				if(ti!=null)
-				{
-					ti = null;
-				}
 				htThreadInfo.Remove(ThreadID);
 			}
 		}
@@ -68,7 +63,7 @@ namespace CommDef
 			{
 				try
 				{
-					this.DestoryInstance(int.Parse(ht.Key.ToString()));
+					this.DestoryInstance((int)ht.Key);
 				}
 				catch
 				{
