@@ -87,15 +87,15 @@ namespace CommDef
 		//获取所有公用Method
 		public static bool GetObjectMethodArray(Type tp,ref ArrayList arInfo)
 		{
-			MethodInfo[] pis = tp.GetMethods(  BindingFlags.DeclaredOnly   | 
+			MethodInfo[] mis = tp.GetMethods(  BindingFlags.DeclaredOnly   | 
 											BindingFlags.Instance | 
 											BindingFlags.Static | 
 											BindingFlags.Public );
-			foreach(MethodInfo pi in pis)
+			foreach(MethodInfo mi in mis)
 			{
-				if(pi.Name.IndexOf("_")<0)
+				if(mi.Name.IndexOf("_")<0)
 				{
-					arInfo.Add(pi.Name);
+					arInfo.Add(mi.Name);
 				}
 			}
 			return true;
@@ -299,7 +299,7 @@ namespace CommDef
 				MemberInfo mi;
 				Type tp = null;
 				string szTemp = null;
-				PropertyInfo propertyAttribute = null;
+				PropertyInfo piItem = null;
 
 				for(int i=0;i<arPoint.Count ;i++)
 				{
@@ -324,9 +324,9 @@ namespace CommDef
 							if (arCommaCollect.Count > 0) 
 							{
 								Type[] tpTypeArray = ReflectionInfo.CreateParaIndexTypeArray(arCommaCollect);
-								propertyAttribute = tp.GetProperty("Item",null ,tpTypeArray,null );
-								tp = ReflectionInfo.GetRealObjectTypeWithIndex( propertyAttribute );
-								objCurrentObj = ReflectionInfo.GetRealObjectWithIndex( objCurrentObj,propertyAttribute,tpTypeArray,arCommaCollect);
+								piItem = tp.GetProperty("Item",null ,tpTypeArray,null );
+								tp = ReflectionInfo.GetRealObjectTypeWithIndex( piItem );
+								objCurrentObj = ReflectionInfo.GetRealObjectWithIndex( objCurrentObj,piItem,tpTypeArray,arCommaCollect);
 							}
 							else
 							{
@@ -345,25 +345,25 @@ namespace CommDef
 				ri.tpControl = tpCurrentObj;
 				if( objCurrentObj != null)
 				{
-					MemberInfo[] ims = tpCurrentObj.GetMember(szAction);
-					if( ims.Length == 0)
+					MemberInfo[] mis = tpCurrentObj.GetMember(szAction);
+					if( mis.Length == 0)
 					{
 						return;
 					}
-					if( ims[0].MemberType.ToString() == "Field")
+					if( mis[0].MemberType.ToString() == "Field")
 					{
 						ri.ActionType = 1;
-						ri.ActionInfo = ims[0];
+						ri.ActionInfo = mis[0];
 					}
-					else if( ims[0].MemberType.ToString() == "Property")
+					else if( mis[0].MemberType.ToString() == "Property")
 					{
 						ri.ActionType = 2;
-						ri.ActionInfo = ims[0];
+						ri.ActionInfo = mis[0];
 					}
-					else if(ims[0].MemberType.ToString() == "Method")
+					else if(mis[0].MemberType.ToString() == "Method")
 					{
 						ri.ActionType = 0; 
-						ri.ActionInfo = ims[0];
+						ri.ActionInfo = mis[0];
 					}
 					ri.objAction = objCurrentObj ;
 					ri.tpControl =  tpCurrentObj ;
